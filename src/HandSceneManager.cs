@@ -280,7 +280,21 @@ public class HandSceneManager : MonoBehaviour
     }
     /**********************/
     //------Nail Shapes------
-    private void LockNailShapes(){ //called from Start()
+    public void LockNailShapes(){ //called from Start() and AdsManager
+        // Reads back what SaveLockedNailShapes stored, one digit per item: 1 locked, 0 open.
+        string key = nailShapeSprites.name.ToLower ();
+        if (PlayerPrefs.HasKey (key)) {
+            string wholeLine = PlayerPrefs.GetString (key);
+            for (int i = 0; i < nailShapeSprites.lockedItems.Length && i < wholeLine.Length; i++)
+                nailShapeSprites.lockedItems [i] = wholeLine [i] - '0';
+        }
+        // The lock is the item's child that holds LockButton.
+        for (int i = 0; i < nailShapesContentHolder.childCount; i++) {
+            Transform item = nailShapesContentHolder.GetChild (i);
+            for (int j = 0; j < item.childCount; j++)
+                if (item.GetChild (j).GetComponent <LockButton> () != null)
+                    item.GetChild (j).gameObject.SetActive (nailShapeSprites.lockedItems [i] == 1);
+        }
     }
 
     public void SaveLockedNailShapes(){
