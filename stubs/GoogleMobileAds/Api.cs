@@ -24,11 +24,7 @@ namespace GoogleMobileAds.Api
         public UnifiedNativeAd nativeAd;
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type;
-        public double Amount;
-    }
+    public class Reward : EventArgs { }
 
     public class UnifiedNativeAd
     {
@@ -97,7 +93,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             AdEvents.Later(() =>
             {
-                OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+                OnAdRewarded?.Invoke(this, new Reward());
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             });
         }
