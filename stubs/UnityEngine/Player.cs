@@ -29,7 +29,7 @@ namespace UnityEngine
                 if (behaviour.started)
                     behaviour.Send("Update");
             foreach (Routine routine in routines.ToArray())
-                if (routines.Contains(routine) && routine.frame < frame && routine.resumeAt <= time + 1e-6 && routine.owner != null && routine.owner.gameObject.activeInHierarchy)
+                if (routines.Contains(routine) && routine.frame < frame && routine.resumeAt <= time + 1e-6 && routine.owner.gameObject.activeInHierarchy)
                     routine.Step();
             foreach (GameObject gameObject in destroyQueue.ToArray())
                 gameObject.DestroyNow();
