@@ -12,11 +12,11 @@ public class CrosspromotionOfferwallApp : MonoBehaviour {
 	}
 	public Text appName;
 	string bundleID;
-	string referral = "&amp;referrer=utm_source=";
+	string referral = "&referrer=utm_source=";
 	void Awake(){
 		// Awake runs once per instance, so the referral suffix gets this app's ID appended only
 		// once.
-		referral = referral + Crosspromotion.appID + "&amp;utm_medium=Offerwall";
+		referral = referral + Crosspromotion.appID + "&utm_medium=Offerwall";
 		GetComponent<Button>().onClick.AddListener(OpenApp);
 	}
 

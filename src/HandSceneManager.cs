@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
+using System.Collections.Generic;
 using System;
 
 /// <summary>
@@ -366,8 +367,8 @@ public class HandSceneManager : MonoBehaviour
             Destroy (decosHolders [currentNail].GetChild (i).gameObject);
         }
 
-        //copy data from selected to current
-        GlobalVariables.nailDecoDataPerFinger[currentNail] = GlobalVariables.nailDecoDataPerFinger[copyNail];
+        //copy data from selected to current, into a list of its own
+        GlobalVariables.nailDecoDataPerFinger[currentNail] = GlobalVariables.nailDecoDataPerFinger[copyNail] != null ? new List<NailDecorationData>(GlobalVariables.nailDecoDataPerFinger[copyNail]) : null;
 
         if (GlobalVariables.nailDecoDataPerFinger[currentNail] != null)
             for(int i = 0; i < GlobalVariables.nailDecoDataPerFinger[currentNail].Count; i++)

@@ -117,6 +117,8 @@ public class HandSceneTests : SceneTest
         Assert.Same(GlobalVariables.nailTextures[0], GlobalVariables.nailTextures[4]);
         Assert.Same(GlobalVariables.nailTextures[0], hand.nailImageHolders[4].texture);
         Assert.Equal(2, hand.decosHolders[4].childCount);
+        GlobalVariables.nailDecoDataPerFinger[4].Add(new NailDecorationData());
+        Assert.Equal(2, GlobalVariables.nailDecoDataPerFinger[0].Count);
 
         scene.Click("CopyNailsLayer/CopyNail0");
         Assert.Equal(Color.white, Child(hand.tapHereArrowsHolder, 0).color);

@@ -39,7 +39,7 @@ public class SavePictureAndCrosspromotionTests : SceneTest
         return buttons;
     }
 
-    const string Referral = "&amp;referrer=utm_source=com.example.handscene&amp;utm_medium=Offerwall";
+    const string Referral = "&referrer=utm_source=com.example.handscene&utm_medium=Offerwall";
 
     [Fact]
     public void InTheEditorAClickOpensTheWebStorePageWithTheReferralOnce()
