@@ -15,11 +15,11 @@ public class LockButton : MonoBehaviour
         AdsManager.Instance.IsVideoRewardAvailable();
 
         Transform canvasHolder = GameObject.Find("Canvas").transform;
-        Transform popUpDialog2He = canvasHolder.transform.Find("PopUps/PopUpDialog2");
-        popUpDialog2He.Find("AnimationHolder/Body/ContentHolder/TextBG/TextMessage").GetComponent<Text>().text = "Watch video ad to unlock?";
-        popUpDialog2He.Find("AnimationHolder/Body/HeaderHolder/TextHeader").GetComponent<Text>().text = "Watch video ad?";
+        Transform popUpDialog2 = canvasHolder.Find("PopUps/PopUpDialog2");
+        popUpDialog2.Find("AnimationHolder/Body/ContentHolder/TextBG/TextMessage").GetComponent<Text>().text = "Watch video ad to unlock?";
+        popUpDialog2.Find("AnimationHolder/Body/HeaderHolder/TextHeader").GetComponent<Text>().text = "Watch video ad?";
 
-        UnityEvent theEvent = popUpDialog2He.Find("AnimationHolder/Body/ButtonsHolder/ButtonYes").GetComponent<Button>().onClick;
+        UnityEvent theEvent = popUpDialog2.Find("AnimationHolder/Body/ButtonsHolder/ButtonYes").GetComponent<Button>().onClick;
         // Every lock button shares this dialog, so earlier listeners are removed and Yes acts only
         // for this item.
         theEvent.RemoveAllListeners();
@@ -41,7 +41,7 @@ public class LockButton : MonoBehaviour
                     canvasHolder.GetComponent<MenuManager>().ShowPopUpMessageCustomMessageText("Video is currently unavailable, please try again later.");
                 }
             });
-        canvasHolder.GetComponent<MenuManager>().ShowPopUpMenu(popUpDialog2He.gameObject);
+        canvasHolder.GetComponent<MenuManager>().ShowPopUpMenu(popUpDialog2.gameObject);
     }
 
     private void StartUnlockForVideo()
