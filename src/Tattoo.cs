@@ -42,7 +42,7 @@ public class Tattoo : MonoBehaviour
     }
     //----------------------------
     public void Reposition(){
-        if ((tc.IsRaycastInsideMask (Input.mousePosition))) {
+        if (tc.IsRaycastInsideMask (Input.mousePosition)) {
             preClampedPosition = Camera.main.ScreenToWorldPoint (Input.mousePosition);
             transform.position = preClampedPosition;
             // The pointer's z is 0, so ScreenToWorldPoint returns a point at the camera's depth;
